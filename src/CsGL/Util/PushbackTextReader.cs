@@ -54,6 +54,8 @@ namespace CsGL.Util
 			while(length!=0 && count>0)
 			{
 				ch=buf[index++];length--;
+				if(index>=buf.Length)
+					index=0;
 				switch(ch)
 				{
 					// An unread -1 marks end of input; the call stops there and returns what it
@@ -69,11 +71,10 @@ namespace CsGL.Util
 				buffer[anIndex++]=(char)ch;
 				count--;
 				origCount++;
-				if(index>=buf.Length)
-					index=0;
 			}
-			origCount+=reader.Read(buffer, anIndex, count);
-			int i=count+anIndex;
+			int read=reader.Read(buffer, anIndex, count);
+			origCount+=read;
+			int i=read+anIndex;
 			while(i-->anIndex)
 				if(buffer[i]=='\n')
 					line++;
