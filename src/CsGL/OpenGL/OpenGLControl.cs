@@ -72,6 +72,10 @@ namespace CsGL.OpenGL
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			MakeCurrent();
+			// Mesa reads the window's size again after a swap, so one comes before the control draws
+			// at its new size. It shows the last frame drawn once more.
+			if(context!=IntPtr.Zero)
+				glXSwapBuffers(display, Handle);
 			base.OnSizeChanged(e);
 		}
 
