@@ -90,6 +90,7 @@ namespace gl
 
             MyMouseControl.RightMouseDown += new MouseEventHandler(this.glOnRightMouseDown);
             MyMouseControl.RightMouseUp += new MouseEventHandler(this.glOnRightMouseUp);
+            this.MouseMove += new MouseEventHandler(this.glOnMouseMove);
 
             // tan(pi/12) is about 0.268. setCamera and normalize both read alpha, and it stays 0
             // until this runs; geometry normalized before then collapses to X = Y = 0.
@@ -150,6 +151,7 @@ namespace gl
             setCamera();
 
             arcBall.setBounds((float)width, (float)height);
+            PlotGL();
 
         }
 
@@ -328,8 +330,7 @@ namespace gl
         {
             if (kea.KeyCode == Keys.D)
             {
-                // One key press moves the pan by 0.001 eye-space units. No redraw happens here, so
-                // the change appears on the next paint.
+                // One key press moves the pan by 0.001 eye-space units.
                 panx--;
             }
             if (kea.KeyCode == Keys.A)
@@ -337,6 +338,7 @@ namespace gl
                 panx++;
             }
             setCamera();
+            PlotGL();
         }
 
         void drag(System.Drawing.Point MousePt)             /* Mouse point supplied by user */
