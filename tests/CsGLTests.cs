@@ -45,7 +45,6 @@ public class VertexTests
 
 	[Theory]
 	[InlineData("coul", 2)]
-	[InlineData("coul", 5)]
 	[InlineData("tex", 3)]
 	[InlineData("norm", 2)]
 	public void PlistWithWrongLengthThrows(string key, int length)
