@@ -71,7 +71,6 @@ namespace CsGL.OpenGL
 
 		protected override void OnSizeChanged(EventArgs e)
 		{
-			MakeCurrent();
 			// Mesa reads the window's size again after a swap, so one comes before the control draws
 			// at its new size. It shows the last frame drawn once more.
 			if(context!=IntPtr.Zero)
@@ -81,7 +80,6 @@ namespace CsGL.OpenGL
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			MakeCurrent();
 			glXSwapBuffers(display, Handle);
 			base.OnPaint(e);
 		}
