@@ -17,18 +17,18 @@ public class ViewerTests
 	/// <summary>
 	/// Starts the example on a 64x64 image with red, green, blue and yellow quarters (red top
 	/// left, green top right), the corners of the unit square and (0, 0.5, 0.4) as points, and
-	/// the given triangles.
+	/// the given triangles. A 24-bit image is saved as a BMP, any other as a PNG.
 	/// </summary>
-	static gl.OGL Open(string triangles, params string[] distance)
+	static gl.OGL Open(string triangles, PixelFormat format = PixelFormat.Format24bppRgb, params string[] distance)
 	{
 		string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-		string[] args = { Path.Combine(dir, "image.bmp"), Path.Combine(dir, "points.txt"), Path.Combine(dir, "triangles.txt") };
-		using (Bitmap image = new Bitmap(64, 64, PixelFormat.Format24bppRgb))
+		string[] args = { Path.Combine(dir, "image"), Path.Combine(dir, "points.txt"), Path.Combine(dir, "triangles.txt") };
+		using (Bitmap image = new Bitmap(64, 64, format))
 		{
 			for (int x = 0; x < 64; x++)
 				for (int y = 0; y < 64; y++)
 					image.SetPixel(x, y, y < 32 ? (x < 32 ? Red : Green) : (x < 32 ? Blue : Yellow));
-			image.Save(args[0], ImageFormat.Bmp);
+			image.Save(args[0], format == PixelFormat.Format24bppRgb ? ImageFormat.Bmp : ImageFormat.Png);
 		}
 		File.WriteAllText(args[1], "0 0 0\n1 0 0\n0 1 0\n1 1 0\n0 0.5 0.4\n");
 		File.WriteAllText(args[2], triangles);
@@ -48,11 +48,11 @@ public class ViewerTests
 	}
 
 	[Theory]
-	[InlineData(null, 1.44)]
-	[InlineData("20", 3.24)]
-	public void ImageLandsAsItLooksAtAnyDistance(string distance, double z)
+	[InlineData(null, 1.44, PixelFormat.Format24bppRgb)]
+	[InlineData("20", 3.24, PixelFormat.Format32bppArgb)]
+	public void ImageLandsAsItLooksAtAnyDistanceAndPixelFormat(string distance, double z, PixelFormat format)
 	{
-		gl.OGL view = distance == null ? Open("0 1 2\n1 3 2\n") : Open("0 1 2\n1 3 2\n", distance);
+		gl.OGL view = Open("0 1 2\n1 3 2\n", format, distance == null ? new string[0] : new[] { distance });
 		using (view.FindForm())
 		{
 			// normalize's worked example: (0, 0.5, 0.4) goes to (0.268 Z, 0, Z) with Z = (0.4 distance / 10 + 1)^2.

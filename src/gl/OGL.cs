@@ -162,9 +162,10 @@ namespace gl
             Bitmap Tex_Texture = new Bitmap(filename);
             Rectangle rectangle = new Rectangle(0, 0, Tex_Texture.Width, Tex_Texture.Height);
             System.Drawing.Imaging.BitmapData bitmapdata;
-            // The upload reads 3 bytes per pixel in BGR order, so the file must decode to 24 bits
-            // per pixel. GDI+ pads rows to 4 bytes, which matches GL's default unpack alignment.
-            bitmapdata = Tex_Texture.LockBits(rectangle, System.Drawing.Imaging.ImageLockMode.ReadOnly, Tex_Texture.PixelFormat);
+            // The upload reads 3 bytes per pixel in BGR order, so the pixels are locked as 24 bits
+            // per pixel whatever the file holds. GDI+ pads rows to 4 bytes, which matches GL's
+            // default unpack alignment.
+            bitmapdata = Tex_Texture.LockBits(rectangle, System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
             // Each call makes a new texture name, and plotScene binds texture[0], the most recent
             // one.
