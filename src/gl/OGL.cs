@@ -167,8 +167,9 @@ namespace gl
             // default unpack alignment.
             bitmapdata = Tex_Texture.LockBits(rectangle, System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
-            // Each call makes a new texture name, and plotScene binds texture[0], the most recent
-            // one.
+            // Each call deletes the previous texture and makes a new texture name, and plotScene
+            // binds texture[0], the most recent one.
+            CsGL.OpenGL.GL.glDeleteTextures(1, texture);
             CsGL.OpenGL.GL.glGenTextures(1, texture);
             CsGL.OpenGL.OpenGL.glBindTexture(CsGL.OpenGL.OpenGL.GL_TEXTURE_2D, texture[0]);
             CsGL.OpenGL.GL.glTexImage2D(CsGL.OpenGL.OpenGL.GL_TEXTURE_2D, 0, (int)CsGL.OpenGL.OpenGL.GL_RGB8, Tex_Texture.Width, Tex_Texture.Height, 0, CsGL.OpenGL.OpenGL.GL_BGR, CsGL.OpenGL.OpenGL.GL_UNSIGNED_BYTE, bitmapdata.Scan0);

@@ -17,6 +17,7 @@ namespace CsGL.OpenGL
 		[DllImport(Library)] public static extern void glNormal3fv(float[] v);
 		[DllImport(Library)] public static extern void glVertex3fv(float[] v);
 		[DllImport(Library)] public static extern void glGenTextures(int n, uint[] textures);
+		[DllImport(Library)] public static extern void glDeleteTextures(int n, uint[] textures);
 		[DllImport(Library)] public static extern void glTexImage2D(uint target, int level, int internalFormat, int width, int height, int border, uint format, uint type, IntPtr pixels);
 		[DllImport(Library)] public static extern void glTexParameteri(uint target, uint pname, int param);
 	}
