@@ -43,7 +43,7 @@ namespace gl
         /// <summary>
         /// Copies the matrix into dest column by column, as glMultMatrixf takes it.
         /// </summary>
-        public void get_Renamed(float[] dest)
+        public void get(float[] dest)
         {
             for (int i = 0; i < 4; i++)
                 for (int j = 0; j < 4; j++)

@@ -192,7 +192,7 @@ namespace gl
                 // reading a half-written matrix.
                 lock (matrixLock)
                 {
-                    ThisRot.get_Renamed(matrix);
+                    ThisRot.get(matrix);
                 }
 
                 CsGL.OpenGL.OpenGL.glClear(CsGL.OpenGL.OpenGL.GL_COLOR_BUFFER_BIT | CsGL.OpenGL.OpenGL.GL_DEPTH_BUFFER_BIT);
