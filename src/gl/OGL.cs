@@ -221,10 +221,8 @@ namespace gl
             // points and txpoints share indices, so every p1, p2 and p3 must be below the Count of
             // both lists.
             CsGL.OpenGL.OpenGL.glBegin(CsGL.OpenGL.OpenGL.GL_TRIANGLES);
-            Triangle tri;
-            foreach (Triangle t in tris)
+            foreach (Triangle tri in tris)
             {
-                tri = t;
                 // Texture coordinates are the raw input X and Y, so inputs in 0..1 span the whole
                 // image.
                 CsGL.OpenGL.OpenGL.glTexCoord2d(txpoints[tri.p1].X, txpoints[tri.p1].Y);
@@ -244,9 +242,8 @@ namespace gl
                 // GL_LINES takes independent pairs, so each edge sends both ends, and an edge
                 // shared by two triangles is drawn twice.
                 CsGL.OpenGL.OpenGL.glBegin(CsGL.OpenGL.OpenGL.GL_LINES);
-                foreach (Triangle t in tris)
+                foreach (Triangle tri in tris)
                 {
-                    tri = t;
                     CsGL.OpenGL.OpenGL.glVertex3d(points[tri.p1].X, points[tri.p1].Y, points[tri.p1].Z);
                     CsGL.OpenGL.OpenGL.glVertex3d(points[tri.p2].X, points[tri.p2].Y, points[tri.p2].Z);
 
@@ -299,17 +296,14 @@ namespace gl
             // at least 1.
             double max = 0;
             double min = 0;
-            Point p;
-            foreach (Point pt in pts)
+            foreach (Point p in pts)
             {
-                p = pt;
                 if (p.Z > max) max = p.Z;
                 if (p.Z < min) min = p.Z;
             }
 
-            foreach (Point pt in pts)
+            foreach (Point p in pts)
             {
-                p = pt;
                 //Z value
                 p.Z = (p.Z - min) * distance / 10.0 + 1;
                 p.Z = p.Z * p.Z;
@@ -319,9 +313,8 @@ namespace gl
                 p.Y = -(p.Y - 0.5) * 2;
             }
 
-            foreach (Point pt in pts)
+            foreach (Point p in pts)
             {
-                p = pt;
                 //from -1 - 1 to anything that FOV say
                 p.X = p.X * alpha * p.Z;
                 p.Y = p.Y * alpha * p.Z;
