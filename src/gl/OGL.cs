@@ -159,27 +159,27 @@ namespace gl
         {
             CsGL.OpenGL.OpenGL.glEnable(CsGL.OpenGL.OpenGL.GL_TEXTURE_2D);
 
-            Bitmap Tex_Texture = new Bitmap(filename);
-            Rectangle rectangle = new Rectangle(0, 0, Tex_Texture.Width, Tex_Texture.Height);
+            Bitmap bitmap = new Bitmap(filename);
+            Rectangle rectangle = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
             System.Drawing.Imaging.BitmapData bitmapdata;
             // The upload reads 3 bytes per pixel in BGR order, so the pixels are locked as 24 bits
             // per pixel whatever the file holds. GDI+ pads rows to 4 bytes, which matches GL's
             // default unpack alignment.
-            bitmapdata = Tex_Texture.LockBits(rectangle, System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            bitmapdata = bitmap.LockBits(rectangle, System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
             // Each call deletes the previous texture and makes a new texture name, and plotScene
             // binds texture[0], the most recent one.
             CsGL.OpenGL.GL.glDeleteTextures(1, texture);
             CsGL.OpenGL.GL.glGenTextures(1, texture);
             CsGL.OpenGL.OpenGL.glBindTexture(CsGL.OpenGL.OpenGL.GL_TEXTURE_2D, texture[0]);
-            CsGL.OpenGL.GL.glTexImage2D(CsGL.OpenGL.OpenGL.GL_TEXTURE_2D, 0, (int)CsGL.OpenGL.OpenGL.GL_RGB8, Tex_Texture.Width, Tex_Texture.Height, 0, CsGL.OpenGL.OpenGL.GL_BGR, CsGL.OpenGL.OpenGL.GL_UNSIGNED_BYTE, bitmapdata.Scan0);
+            CsGL.OpenGL.GL.glTexImage2D(CsGL.OpenGL.OpenGL.GL_TEXTURE_2D, 0, CsGL.OpenGL.OpenGL.GL_RGB8, bitmap.Width, bitmap.Height, 0, CsGL.OpenGL.OpenGL.GL_BGR, CsGL.OpenGL.OpenGL.GL_UNSIGNED_BYTE, bitmapdata.Scan0);
 
             CsGL.OpenGL.GL.glTexParameteri(CsGL.OpenGL.OpenGL.GL_TEXTURE_2D, CsGL.OpenGL.OpenGL.GL_TEXTURE_MIN_FILTER, CsGL.OpenGL.OpenGL.GL_LINEAR);
             CsGL.OpenGL.GL.glTexParameteri(CsGL.OpenGL.OpenGL.GL_TEXTURE_2D, CsGL.OpenGL.OpenGL.GL_TEXTURE_MAG_FILTER, CsGL.OpenGL.OpenGL.GL_LINEAR);
 
             // glTexImage2D has copied the pixels by this point, so Scan0 can be released.
-            Tex_Texture.UnlockBits(bitmapdata);
-            Tex_Texture.Dispose();
+            bitmap.UnlockBits(bitmapdata);
+            bitmap.Dispose();
         }
 
         public void PlotGL()
