@@ -150,7 +150,7 @@ namespace gl
             // use them.
             setCamera();
 
-            arcBall.setBounds((float)width, (float)height);
+            arcBall.setBounds(width, height);
             PlotGL();
 
         }
