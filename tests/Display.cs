@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using CsGL.OpenGL;
 using Xunit;
 
 // One X display and one current GL context: the tests take turns.
@@ -12,8 +13,8 @@ using Xunit;
 /// </summary>
 static class Display
 {
-	[DllImport("libGL.so.1")] static extern void glReadPixels(int x, int y, int width, int height, uint format, uint type, byte[] pixels);
-	[DllImport("libGL.so.1")] public static extern void glGetFloatv(uint pname, float[] values);
+	[DllImport(GL.Library)] static extern void glReadPixels(int x, int y, int width, int height, uint format, uint type, byte[] pixels);
+	[DllImport(GL.Library)] public static extern void glGetFloatv(uint pname, float[] values);
 
 	public static Form Show(Control control, int width, int height)
 	{
@@ -40,7 +41,7 @@ static class Display
 	public static Color Pixel(Control control, int x, int y)
 	{
 		byte[] rgb = new byte[4];
-		glReadPixels(x, control.ClientSize.Height - 1 - y, 1, 1, 0x1907 /*GL_RGB*/, 0x1401 /*GL_UNSIGNED_BYTE*/, rgb);
+		glReadPixels(x, control.ClientSize.Height - 1 - y, 1, 1, 0x1907 /*GL_RGB*/, OpenGL.GL_UNSIGNED_BYTE, rgb);
 		return Color.FromArgb(rgb[0], rgb[1], rgb[2]);
 	}
 }
